@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class TimedSpawnerPooled : MonoBehaviour
+{
+	public Transform SpawnPos;
+	
+	public float wait = 3.0f;
+	
+	void Start()
+	{
+		InvokeRepeating("Spawn", wait, wait);
+	}
+	
+	void Spawn()
+	{ 	
+		// go is always null here, so Spawn returns at once and nothing is placed.
+		GameObject go = null;
+		if(go == null)
+			return;
+			
+		go.transform.position = SpawnPos.transform.position;
+		go.transform.rotation = SpawnPos.transform.rotation;
+
+		go.SetActive(true);		
+	}
+}
