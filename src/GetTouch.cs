@@ -16,6 +16,9 @@ public class GetTouch : MonoBehaviour {
     public bool ShopItem;
     public bool PauseButton;
     public bool UnPauseButton;
+    public bool SelectButton;
+    public bool PageUpButton;
+    public bool PageDownButton;
 
     public GameObject Sfondo;
     public GameObject MainCamera;
@@ -34,6 +37,7 @@ public class GetTouch : MonoBehaviour {
     public string prefName;
     public string Value;
     public int cost;
+    public int type = 1;
 
     public bool AllowInput = true;
 
@@ -179,7 +183,7 @@ public class GetTouch : MonoBehaviour {
                             // button to one buy while it stays enabled.
                             if (CM.Coins >= cost)
                             {
-                                storemanger.BuyItem(prefName, Value, cost, 1);
+                                storemanger.BuyItem(prefName, Value, cost, type);
                                 AllowInput = false;
                                 transform.Translate(0, 0, -15);
                             }
@@ -195,6 +199,18 @@ public class GetTouch : MonoBehaviour {
                         {
                             Player.UnPauseTheGame();
                             Sfondo.SetActive(false);
+                        }
+                        else if (SelectButton)
+                        {
+                            storemanger.SelectChar();
+                        }
+                        else if (PageUpButton)
+                        {
+                            storemanger.PageUp();
+                        }
+                        else if (PageDownButton)
+                        {
+                            storemanger.PageDown();
                         }
                     }
                 }

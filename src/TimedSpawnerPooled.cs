@@ -13,8 +13,7 @@ public class TimedSpawnerPooled : MonoBehaviour
 	
 	void Spawn()
 	{ 	
-		// go is always null here, so Spawn returns at once and nothing is placed.
-		GameObject go = null;
+		GameObject go = PickupPooler.current.GetPooledObject();
 		if(go == null)
 			return;
 			

@@ -8,6 +8,7 @@ public class Upgrader : MonoBehaviour {
 		// Doubled, e.g. 30 saved becomes 60 coins.
 		CM.AddAmount (money * 2);
 		CM.AllowChange = false;
+		CM.SetCoins();
 		// Deleting the key keeps the next Start from converting again.
 		PlayerPrefs.DeleteKey ("Money");
 		PlayerPrefs.Save ();

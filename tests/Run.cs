@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the app afresh at a scene, with a save of the given lines ("key\tvalue"), and drives it by
+/// the host's commands.
+/// </summary>
+static class Run
+{
+	static int count;
+
+	public static string Prefs;
+
+	public static void Start(int level = 1, string save = "", int seed = 1)
+	{
+		Prefs = Path.Combine(Path.GetTempPath(), "runner-" + Environment.ProcessId + "-" + count++ + ".txt");
+		File.WriteAllText(Prefs, save);
+		Host.Start(Prefs, seed, level);
+	}
+
+	public static void Do(params string[] commands)
+	{
+		foreach(string command in commands)
+			Host.Do(command);
+	}
+
+	public static T Get<T>(string name) where T : Component
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+}
