@@ -134,7 +134,7 @@ public static class Host
 	/// What the runner would run into, and how far ahead: tagged objects and gates in its way.
 	static string Ahead(Bounds runner)
 	{
-		List<string> seen = new List<string>();
+		SortedList<float, string> seen = new SortedList<float, string>();
 		foreach(GameObject go in Engine.Objects)
 		{
 			if(!go.activeInHierarchy || !go.collider || (go.tag == "Untagged" && !go.name.StartsWith("Gate")))
@@ -142,9 +142,9 @@ public static class Host
 			Bounds b = go.collider.bounds;
 			float distance = b.min.z - runner.max.z;
 			if(distance > -1 && distance < 60 && b.min.x < runner.max.x && runner.min.x < b.max.x && b.min.y < runner.max.y && runner.min.y < b.max.y)
-				seen.Add(go.name + " " + Format((float)Math.Round(distance, 1)));
+				seen[distance + seen.Count * 1e-4f] = go.name + " " + Format((float)Math.Round(distance, 1));
 		}
-		return string.Join(", ", seen);
+		return string.Join(", ", seen.Values);
 	}
 
 	static void Inspect(string name)
@@ -169,6 +169,8 @@ public static class Host
 	static string Format(object value)
 	{
 		UnityEngine.Object o = value as UnityEngine.Object;
+		if(o is Material)
+			return o.name + " (shader " + Format(((Material)o).shader) + ")";
 		if(!ReferenceEquals(o, null))
 			return o ? o.name : "null";
 		if(value is IList)

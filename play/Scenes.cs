@@ -109,7 +109,7 @@ public static class Scenes
 		spawner.Shield = Obj("Shield", runner.transform, 0, 0, 0, false);
 		spawner.ShieldTimerBar = Gui("ShieldTimer", 0.5f, 0.05f, false, 0.5f, 0.045f).gameObject;
 		spawner.ShieldDuration = 5;
-		spawner.ShieldDecreaseRate = 0.01f;
+		spawner.ShieldDecreaseRate = 0.004f;
 		spawner.SpeedTimer = Gui("SpeedTimer", 0.5f, 0.1f, false, 1, 0.045f).gameObject;
 		spawner.SpeedTimerDecrease = 0.1f;
 		spawner.Line0 = Text("Line0", 0.5f, 0.7f);

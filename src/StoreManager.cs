@@ -221,6 +221,7 @@ public class StoreManager : MonoBehaviour
 				{
 					CharacterAcquistatiTemp = CharacterAcquistatiTemp + value;
 					PlayerPrefs.SetString("CharacterAcquistati", CharacterAcquistatiTemp);
+					CharacterAcquistati = CharacterAcquistatiTemp;
 				}
 				
 				CheckForSelectedPlayerMesh();

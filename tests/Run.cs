@@ -27,6 +27,17 @@ static class Run
 			Host.Do(command);
 	}
 
+	/// What the game prints while the commands run.
+	public static string Output(params string[] commands)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		Do(commands);
+		Console.SetOut(console);
+		return output.ToString();
+	}
+
 	public static T Get<T>(string name) where T : Component
 	{
 		return GameObject.Find(name).GetComponent<T>();
