@@ -113,6 +113,7 @@ public class JobTests
 		Run.Start(1, "UseMagnet\tGimmeCoins\n", 21);
 		Run.Do("wait 0.5", "tap PlayButton", "wait 12");
 		Assert.Equal("4$", Run.Get<GUIText>("Coins").text);
+		Assert.Null(GameObject.Find("Coin"));
 	}
 
 	[Fact]
