@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -111,9 +112,12 @@ public class JobTests
 		Assert.NotNull(GameObject.Find("CoinEffect(Clone)"));
 
 		Run.Start(1, "UseMagnet\tGimmeCoins\n", 21);
-		Run.Do("wait 0.5", "tap PlayButton", "wait 12");
+		Run.Do("wait 0.5", "tap PlayButton", "wait 1");
+		List<GameObject> coins = new List<GameObject>(Engine.Objects).FindAll(o => o.name == "Coin" && o.activeInHierarchy);
+		Run.Do("wait 11");
 		Assert.Equal("4$", Run.Get<GUIText>("Coins").text);
-		Assert.Null(GameObject.Find("Coin"));
+		Assert.Equal(4, coins.Count);
+		Assert.DoesNotContain(coins, coin => coin.activeSelf);
 	}
 
 	[Fact]
@@ -155,7 +159,9 @@ public class JobTests
 		Assert.True(player.YouLost);
 		Assert.False(player.gameObject.activeSelf);
 		Assert.NotNull(GameObject.Find("DeadDefault(Clone)"));
-		Assert.NotNull(GameObject.Find("DeadCamera"));
+		Transform deadCamera = GameObject.Find("DeadCamera").transform;
+		Vector3 toCorpse = GameObject.Find("DeadDefault(Clone)").transform.position - deadCamera.position;
+		Assert.True(Vector3.Dot(deadCamera.forward, toCorpse.normalized) > 0.999f);
 		Assert.Equal(1 / 1.5f, AudioListener.volume, 3);
 		Assert.NotNull(GameObject.Find("TryAgain"));
 	}

@@ -14,7 +14,8 @@ public class RuleTests
 		Assert.Equal(20, cm.Coins);
 
 		cm.AddAmount(10);
-		cm.RemoveAmount(10);
+		Assert.Equal(20, cm.Coins);
+		cm.RemoveAmount(4);
 		cm.SetCoins();
 		Assert.Equal(20, cm.Coins);
 		Assert.Equal(41, PlayerPrefs.GetInt("Coins"));
