@@ -115,8 +115,8 @@ public class ObstaclesSpawner : MonoBehaviour {
 	void SpawnDefault()
     {
         if (!Player.DefaultPlay) { return; }
-		// Uses > and not >=, so MaxDefaultObjs + 1 obstacles can be placed. The shown code never
-		// lowers the count.
+		// Uses > and not >=, so MaxDefaultObjs + 1 obstacles can be placed. TrackRecycler lowers
+		// the count as the runner passes them.
 		if (DefaultObjsAmount> MaxDefaultObjs){return;}
 		
         GameObject ostacolo = ObstaclePooler.current.GetPooledObjectDefault();

@@ -60,12 +60,8 @@ namespace UnityEngine
 		public Material sharedMaterial;
 	}
 
-	public class GUIElement : Behaviour
-	{
-	}
-
 	/// Covers a box centred on its transform's x and y (viewport, 0 to 1), its localScale the size.
-	public class GUITexture : GUIElement
+	public class GUITexture : Behaviour
 	{
 		public bool HitTest(Vector3 screenPosition)
 		{
@@ -76,7 +72,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class GUIText : GUIElement
+	public class GUIText : Behaviour
 	{
 		public string text = "";
 	}

@@ -58,11 +58,10 @@ namespace UnityEngine
 			return copy;
 		}
 
-		/// The object goes at the end of the frame.
+		/// The game object goes at the end of the frame.
 		public static void Destroy(Object obj)
 		{
-			Component part = obj as Component;
-			Engine.doomed.Add(part ? part.gameObject : (GameObject)obj);
+			Engine.doomed.Add((GameObject)obj);
 		}
 	}
 
@@ -158,7 +157,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -275,16 +273,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 	}
 
 	/// Waits in scaled time.
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 

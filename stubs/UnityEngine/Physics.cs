@@ -11,13 +11,7 @@ namespace UnityEngine
 		None = 0,
 		FreezePositionX = 2,
 		FreezePositionY = 4,
-		FreezePositionZ = 8,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126
+		FreezePositionZ = 8
 	}
 
 	public class Rigidbody : Component
@@ -40,7 +34,6 @@ namespace UnityEngine
 
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-		public Vector3 size { get { return extents * 2; } }
 
 		public bool Contains(Vector3 point)
 		{
