@@ -75,10 +75,16 @@ public static class Host
 		return float.Parse(text, CultureInfo.InvariantCulture);
 	}
 
+	/// An active object of that name, in any case.
+	static GameObject Find(string name)
+	{
+		return GameObject.Find(name) ?? new List<GameObject>(Engine.Objects).Find(o => o.activeInHierarchy && string.Equals(o.name, name, StringComparison.OrdinalIgnoreCase));
+	}
+
 	/// A touch that begins on the centre of the named image and ends there the next frame.
 	static void Tap(string name)
 	{
-		GameObject target = GameObject.Find(name);
+		GameObject target = Find(name);
 		if(!target || !target.guiTexture)
 		{
 			Console.WriteLine("nothing to tap named " + name);
@@ -149,7 +155,7 @@ public static class Host
 
 	static void Inspect(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = Find(name);
 		if(!go)
 		{
 			Console.WriteLine("no active object named " + name);

@@ -12,6 +12,7 @@ public class CoinManager : MonoBehaviour
 	
 	private int Units;
 	
+	// Loaded at creation, so that Upgrader's Start adds to the saved balance.
 	void Awake()
 	{
 		GetCoins();
