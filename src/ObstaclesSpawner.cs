@@ -105,6 +105,7 @@ public class ObstaclesSpawner : MonoBehaviour {
     public void StartSpeedPlaying()
     {
         CancelInvoke("SpawnDefault");
+        CancelInvoke("SpawnSpeed");
         // 30 matches the /30 in Update, so the timer bar starts at full width. With wait 3, speed
         // obstacles spawn every 1.5 s.
         SpeedDuration = 30;

@@ -7,11 +7,10 @@ public class OpenLink : MonoBehaviour {
 
 	void Update () 
     {
-        // There is no phase check, so the link opens on every frame that the first touch stays on
-        // the image.
+        // Only the Began phase opens the link, so a held touch opens it once.
         if (Input.touchCount > 0)
         {
-            if (myImg.HitTest(Input.GetTouch(0).position))
+            if (myImg.HitTest(Input.GetTouch(0).position) && Input.GetTouch(0).phase == TouchPhase.Began)
             {
 
 

@@ -66,6 +66,7 @@ public class PickUpManager : MonoBehaviour {
 		SpeedPlaying = false;
 		DefaultPlaying = true;
 		CancelInvoke("Spawn");
+		StopAllCoroutines();
 	}
 
 	public void StartSpeedPlaying()
@@ -111,8 +112,8 @@ public class PickUpManager : MonoBehaviour {
 		// B is false for this wait, so Spawn places nothing while the lane changes.
 		yield return new WaitForSeconds(ChangePosLag);
 		// The lane moves one step inward at either edge, else by -1, 0 or +1, so the index stays
-		// in range.
-		if(posIndex <= 0)
+		// in range. A single lane stays put.
+		if(posIndex <= 0 && SpawnPositions.Count > 1)
 		{
 			posIndex ++;
 		}
@@ -120,7 +121,7 @@ public class PickUpManager : MonoBehaviour {
 		{
 			posIndex += Random.Range(-1, 2);
 		}
-		else if(posIndex == SpawnPositions.Count - 1)
+		else if(posIndex == SpawnPositions.Count - 1 && posIndex > 0)
 		{
 			posIndex --;
 		}

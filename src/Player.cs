@@ -265,13 +265,12 @@ public class Player : MonoBehaviour
 				Parent.transform.Rotate(0, 0, -90/RotDuration); // Begins the rotation animation
 				if(SpeedPlay)
 				{
-					// Integer division again: -2/RotDuration is 0 for any RotDuration above 2, so
-					// this shift does nothing then.
-					this.transform.Translate(-2/RotDuration, 0, 0);
+					// Shifts the runner 2 units sideways over the whole rotation.
+					this.transform.Translate(-2f/RotDuration, 0, 0);
 				}
 				RotC++;
-				// The rotation only ends when RotC equals RotDuration exactly. If RotIndexNew
-				// changes during a rotation, RotC carries over into the next one.
+				// The rotation only ends when RotC equals RotDuration exactly. A and D start no
+				// new rotation before it ends, so the index moves one step a turn.
 				if(RotC == RotDuration) // When the rotation is over
 				{
 					RotIndexCur = RotIndexNew;
@@ -288,7 +287,7 @@ public class Player : MonoBehaviour
 				Parent.transform.Rotate(0, 0, 90/RotDuration);
 				if(SpeedPlay)
 				{
-					this.transform.Translate(2/RotDuration, 0, 0);
+					this.transform.Translate(2f/RotDuration, 0, 0);
 				}
 				RotC++;
 				if(RotC == RotDuration)
@@ -420,10 +419,10 @@ public class Player : MonoBehaviour
 	
 	void A() // Goes left or jumps or rotate
 	{
-		if(DefaultPlay && AllowRotation)
+		if(DefaultPlay && AllowRotation && RotIndexCur == RotIndexNew)
 		{
-			// In default mode the input always starts a gravity rotation, queued one step left,
-			// with a small hop.
+			// In default mode the input starts a gravity rotation one step left, with a small hop,
+			// once the last rotation has ended.
 			rigidbody.velocity += Vector3.up * jumpSpeed/2.5f; // Make you move to left
 			RotIndexNew--; // Move camera and game
 			PosIndex = 2; // Set the only two position to go
@@ -442,7 +441,7 @@ public class Player : MonoBehaviour
 				this.transform.position = t;
 			}
 			
-			else if(PosIndex == 1) // Jump and rotate to the left
+			else if(PosIndex == 1 && RotIndexCur == RotIndexNew) // Jump and rotate to the left
 			{
 				rigidbody.velocity += Vector3.up * jumpSpeed/4; // Make you move to left
 				RotIndexNew--; // Move camera and game
@@ -453,7 +452,7 @@ public class Player : MonoBehaviour
 	
 	void D() // Goes right or jumps or rotate
 	{
-		if(DefaultPlay && AllowRotation)
+		if(DefaultPlay && AllowRotation && RotIndexCur == RotIndexNew)
 		{
 			rigidbody.velocity += Vector3.up * jumpSpeed/2.5f; // Make you move to right
 			RotIndexNew++; // Move camera and game
@@ -472,7 +471,7 @@ public class Player : MonoBehaviour
 				this.transform.position = t;
 			}
 			
-			else if(PosIndex == 3) // Jump and rotate to right
+			else if(PosIndex == 3 && RotIndexCur == RotIndexNew) // Jump and rotate to right
 			{
 				rigidbody.velocity += Vector3.up * jumpSpeed/4; // Make you move to right
 				RotIndexNew++; // Move camera and game

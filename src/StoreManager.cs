@@ -160,7 +160,7 @@ public class StoreManager : MonoBehaviour
 		Characters[CharacterIndex].SetActive(true);
 		
 		// Starts at index 1, so only the first character stays shown. The browser always opens on
-		// it, although CharacterIndex is only reset when Default is selected.
+		// it, with CharacterIndex back at 0.
 		for(int i = 1; i < Characters.Count; i++)
 		{
 			Characters[i].SetActive(false);
@@ -168,6 +168,7 @@ public class StoreManager : MonoBehaviour
 		}
 		
 		Characters[0].SetActive(true);
+		CharacterIndex = 0;
 		
 		if(CurrentPlayerMesh == "Default")
 		{
@@ -188,7 +189,7 @@ public class StoreManager : MonoBehaviour
 		PowerShopButton.SetActive(false);
 		
 		PageGUI.SetActive(true);
-		PageGUI.guiText.text = "1/" + TotalPages;
+		PageGUI.guiText.text = PageIndex + "/" + TotalPages;
 		
 		for(int i = 0; i < PowerItems.Count; i++)
 		{
@@ -260,7 +261,8 @@ public class StoreManager : MonoBehaviour
 			return;
 		}
 		PageIndex ++;
-		PageUpCount = 0;
+		// A press during a slide adds its ten steps to the ones left.
+		PageUpCount = DoPageUp ? PageUpCount - 10 : 0;
 		DoPageUp = true;
 		PageGUI.guiText.text = PageIndex + "/" + TotalPages;
 	}
@@ -272,7 +274,7 @@ public class StoreManager : MonoBehaviour
 			return;
 		}
 		PageIndex --;
-		PageDownCount = 0;
+		PageDownCount = DoPageDown ? PageDownCount - 10 : 0;
 		DoPageDown = true;
 		PageGUI.guiText.text = PageIndex + "/" + TotalPages;
 	}
@@ -358,6 +360,7 @@ public class StoreManager : MonoBehaviour
 			else
 			{
 				CharactersButton[1].SetActive(true);
+				SelectButton.SetActive(false);
 			}
 		}
 		
@@ -377,6 +380,7 @@ public class StoreManager : MonoBehaviour
 			else
 			{
 				CharactersButton[2].SetActive(true);
+				SelectButton.SetActive(false);
 			}
 		}
 	}

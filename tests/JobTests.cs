@@ -89,7 +89,7 @@ public class JobTests
 	{
 		Run.Start(1, "", 3);
 		Player player = Run.Get<Player>("Player");
-		Run.Do("wait 0.5", "tap PlayButton", "wait 10", "swipe left", "wait 0.5");
+		Run.Do("wait 0.5", "tap PlayButton", "wait 10", "swipe left", "swipe right", "wait 0.5");
 		Assert.Equal(90, GameObject.Find("DefaultWorld").transform.rotation.eulerAngles.z, 1);
 		Run.Do("wait 1");
 		Assert.True(player.transform.position.z > 145);
@@ -147,7 +147,13 @@ public class JobTests
 		Assert.False(player.SpeedPlay);
 		Assert.True(player.DefaultPlay);
 		Assert.Equal(-3, player.transform.position.y, 1);
-		Assert.True(player.transform.position.z < Run.Get<ObstaclesSpawner>("GameManager").Last.transform.position.z - 40);
+		ObstaclesSpawner spawner = Run.Get<ObstaclesSpawner>("GameManager");
+		Assert.True(player.transform.position.z < spawner.Last.transform.position.z - 40);
+		Run.Do("wait 3");
+		Assert.True(player.SpeedPlay);
+		int made = spawner.SpeedMade.Count;
+		Run.Do("wait 3");
+		Assert.InRange(spawner.SpeedMade.Count - made, 1, 4);
 	}
 
 	[Fact]
@@ -280,7 +286,8 @@ public class JobTests
 	public void WebButtonOpensTheLink()
 	{
 		Run.Start(1);
-		Assert.Contains("OpenURL https://example.com/", Run.Output("wait 0.5", "tap WebButton"));
+		string output = Run.Output("wait 0.5", "tap WebButton");
+		Assert.Equal(output.IndexOf("OpenURL https://example.com/"), output.LastIndexOf("OpenURL"));
 	}
 
 	[Fact]

@@ -87,10 +87,13 @@ public class RuleTests
 		Assert.Null(GameObject.Find("BuyDefault"));
 		Run.Do("tap RightButton");
 		Assert.NotNull(GameObject.Find("BuyPig"));
+		Assert.Null(GameObject.Find("SelectButton"));
 		Run.Do("tap BuyPig");
 		Assert.Equal("DefaultBall", PlayerPrefs.GetString("CharacterAcquistati"));
 		Run.Do("tap RightButton");
 		Assert.Null(GameObject.Find("BuyBall"));
 		Assert.Null(GameObject.Find("SelectButton"));
+		Run.Do("tap BackButton", "tap CharShopButton", "tap SelectButton");
+		Assert.Equal("Default", PlayerPrefs.GetString("Character"));
 	}
 }

@@ -199,6 +199,11 @@ namespace UnityEngine
 			return new Coroutine();
 		}
 
+		public void StopAllCoroutines()
+		{
+			Engine.routines.RemoveAll(r => ReferenceEquals(r.owner, this));
+		}
+
 		/// Calls the method after time seconds, then every repeatRate seconds, of scaled time.
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
