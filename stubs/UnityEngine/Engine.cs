@@ -101,6 +101,8 @@ namespace UnityEngine
 			foreach(GameObject go in doomed)
 				Remove(go);
 			doomed.Clear();
+			routines.RemoveAll(r => r.owner.destroyed);
+			invokes.RemoveAll(r => r.owner.destroyed);
 			if(pendingLevel >= 0)
 				LoadLevel(pendingLevel);
 		}
@@ -120,8 +122,6 @@ namespace UnityEngine
 			go.components.ForEach(c => c.destroyed = true);
 			go.transform.SetParent(null);
 			objects.Remove(go);
-			routines.RemoveAll(r => r.owner.destroyed);
-			invokes.RemoveAll(r => r.owner.destroyed);
 		}
 
 		static List<MonoBehaviour> Running()

@@ -59,8 +59,11 @@ namespace UnityEngine
 					stored = new Dictionary<string, string>();
 					if(File.Exists(file))
 						foreach(string line in File.ReadAllLines(file))
-							if(line.IndexOf('\t') > 0)
-								stored[line.Substring(0, line.IndexOf('\t'))] = line.Substring(line.IndexOf('\t') + 1);
+						{
+							int tab = line.IndexOf('\t');
+							if(tab > 0)
+								stored[line.Substring(0, tab)] = line.Substring(tab + 1);
+						}
 				}
 				return stored;
 			}
