@@ -48,9 +48,9 @@ class SplashScreen : MonoBehaviour
 		}
 	}
 
-	void CallBack(string reslt) 
+	void CallBack(string result) 
 	{
-		Debug.Log(reslt);
+		Debug.Log(result);
 		Go();
 	}
 		
