@@ -22,8 +22,7 @@ public class Obstacles : MonoBehaviour {
         for (int i = 0; i < MaxObjs; i++)
         {
 
-            Transform transform = prefabs[Random.Range(0, prefabs.Count)];
-            Transform ostacolo = Instantiate(transform, SpawnPos.position, SpawnPos.rotation) as Transform;
+            Transform ostacolo = Instantiate(prefabs[Random.Range(0, prefabs.Count)], SpawnPos.position, SpawnPos.rotation) as Transform;
             ostacolo.parent = Parent.transform;
             Objs.Add(ostacolo);
         }

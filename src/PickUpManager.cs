@@ -148,15 +148,13 @@ public class PickUpManager : MonoBehaviour {
 		//prendi il pubblico object e gli assegni una name
 			GetPooledObject();
 
-		GameObject a = GotThis; 
+			if(GotThis == null) return;
 
-			if(a == null) return;
-
-			a.transform.position = posizione.position;
-			a.transform.rotation = posizione.rotation;
+			GotThis.transform.position = posizione.position;
+			GotThis.transform.rotation = posizione.rotation;
 
 		//rendi prefab game active
-			a.SetActive (true);  
+			GotThis.SetActive (true);  
 			
 		}
 
@@ -182,15 +180,14 @@ public class PickUpManager : MonoBehaviour {
 	public void SpawnDefault()
 	{
 		GetPooledObject();
-		GameObject a = GotThis;
 
-			if(a == null) return;
+			if(GotThis == null) return;
 
 			// Random.Range with ints gives -1, 0 or 1 on each axis, ten units ahead.
-			a.transform.position = new Vector3(Random.Range(-1, 2), Random.Range(-1, 2), 10); //random position to the inactive prefab
+			GotThis.transform.position = new Vector3(Random.Range(-1, 2), Random.Range(-1, 2), 10); //random position to the inactive prefab
 
 		//rendi prefab game active
-			a.SetActive (true);  
+			GotThis.SetActive (true);  
 	}
 
 }

@@ -145,10 +145,8 @@ public class Player : MonoBehaviour
 			Animated = BallPlayer;
 		}
 		
-		string TempString = PlayerPrefs.GetString("UseMagnet");
-		
 		// The magnet is single-use: the stored flag is reset here, so it applies only to this run.
-		if(TempString == "GimmeCoins")
+		if(PlayerPrefs.GetString("UseMagnet") == "GimmeCoins")
 		{
 			PlayerPrefs.SetString("UseMagnet", "GoAway");
 			BeMagnetic = true;
@@ -601,9 +599,8 @@ public class Player : MonoBehaviour
 		
 		tryagain.gameObject.SetActive(true);
 		
-		float d = AudioListener.volume;
 		// Each death cuts the global volume to two thirds, and it is not restored here.
-		AudioListener.volume = d / 1.50f; // Lower the volume
+		AudioListener.volume = AudioListener.volume / 1.50f; // Lower the volume
 		if(DefaultPlay || ExternPlay)
 		{
 			DeadCameraRotator.gameObject.SetActive(true);

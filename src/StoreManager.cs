@@ -68,8 +68,7 @@ public class StoreManager : MonoBehaviour
 		// runs.
 		if(!CharacterAcquistati.Contains("Default"))
 		{
-			string CharacterAcquistatiTemp = CharacterAcquistati + "Default";
-			PlayerPrefs.SetString("CharacterAcquistati", CharacterAcquistatiTemp);
+			PlayerPrefs.SetString("CharacterAcquistati", CharacterAcquistati + "Default");
 			PlayerPrefs.SetString("Character", "Default");
 			PlayerPrefs.Save();
 		}
