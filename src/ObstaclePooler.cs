@@ -173,7 +173,7 @@ public class ObstaclePooler : MonoBehaviour {
     {
         for (int i = 0; i < SpeedMade.Count; i++)
         {
-            SpeedMade[i].transform.position = new Vector3(0, 0, 0);
+            SpeedMade[i].transform.position = Vector3.zero;
             SpeedMade[i].SetActive(false);
         }
     }

@@ -127,7 +127,7 @@ public class ObstaclesSpawner : MonoBehaviour {
 		// continuous track. The first one starts at StartPoint.
 		if (Last) {
 			ostacolo.transform.position = Last.transform.position + new Vector3(0, 0, 8);
-			ostacolo.transform.localRotation = Quaternion.Euler (new Vector3(0, 0, 0));
+			ostacolo.transform.localRotation = Quaternion.identity;
 			ostacolo.SetActive (true);
 			Last = ostacolo;
 		} else if(!Last){

@@ -518,7 +518,7 @@ public class Player : MonoBehaviour
 			}
 			else if(SpeedPlay)
 			{
-				Instantiate(CoinPickupEffect, this.transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+				Instantiate(CoinPickupEffect, this.transform.position, Quaternion.identity);
 			}
 			
 			GuiCoins.text = SessionCoins + "$";
