@@ -47,7 +47,7 @@ public class GetTouch : MonoBehaviour {
     public GameObject TutorialButton;
 
     private bool DoMove;
-    private int x;
+    private int MoveCount;
     private bool done;
 
 
@@ -73,7 +73,7 @@ public class GetTouch : MonoBehaviour {
             if (done) { return; }
             Sfondo.SetActive(true);
             Sfondo.transform.position = new Vector3(0.5f, 1.5f, -10f);
-            x = 0;
+            MoveCount = 0;
             DoMove = true;
         }
     }
@@ -223,9 +223,9 @@ public class GetTouch : MonoBehaviour {
             // the message once, at the end.
             if (DoMove)
             {
-                x++;
+                MoveCount++;
                 Sfondo.transform.Translate(0, -0.05f, 0);
-                if (x >= 20)
+                if (MoveCount >= 20)
                 {
                     DoMove = false;
                     done = true;

@@ -144,8 +144,8 @@ public class ObstaclesSpawner : MonoBehaviour {
         if (!Player.SpeedPlay) { return; }
         // The upper bound of int Random.Range is excluded, so Min 1 and Max 3 give batches of 1 or
         // 2.
-        int x = Random.Range(Min, Max);
-        for (int i = 0; i < x; i++)
+        int batch = Random.Range(Min, Max);
+        for (int i = 0; i < batch; i++)
         {
             GameObject ostacolo = ObstaclePooler.current.GetPooledObjectSpeed();
             if (ostacolo == null) { return; }
@@ -233,9 +233,9 @@ public class ObstaclesSpawner : MonoBehaviour {
         DoGameOverStuff = false;
     }
 
-    IEnumerator HideLineZero(float x)
+    IEnumerator HideLineZero(float delay)
     {
-        yield return new WaitForSeconds(x);
+        yield return new WaitForSeconds(delay);
         Line0.text = string.Empty;
     }
 
