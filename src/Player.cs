@@ -255,7 +255,7 @@ public class Player : MonoBehaviour
 			{
 				return;
 			}
-			if(RotIndexCur < RotIndexNew) // Going to the right - it is not a norma lrotation, it's a gravity change
+			if(RotIndexCur < RotIndexNew) // Going to the right - it is not a normal rotation, it's a gravity change
 			{
 				// The rotation is integer division: with RotDuration 10, -90/10 gives exactly -9
 				// degrees per step. A divisor that does not divide 90 leaves the total short of 90
@@ -280,7 +280,7 @@ public class Player : MonoBehaviour
 					rigidbody.velocity += -Vector3.up * jumpSpeed / 2.5f;
 				}
 			}
-			if(RotIndexCur > RotIndexNew) // Going to the left - it is not a norma lrotation, it's a gravity change
+			if(RotIndexCur > RotIndexNew) // Going to the left - it is not a normal rotation, it's a gravity change
 			{
 				Parent.transform.Rotate(0, 0, 90/RotDuration);
 				if(SpeedPlay)
